@@ -1,0 +1,40 @@
+using System;
+using System.Text.RegularExpressions;
+using Rhapsody2Spotify.Lib;
+using Xunit;
+
+namespace RhapsodyPlaylistExport.Tests
+{
+    public class ConverterTests : IDisposable
+    {
+        private readonly FakeSpotify _spotify = new FakeSpotify { Reply = FakeSpotify.SampleReply };
+        private readonly SampleDatabase _database = new SampleDatabase();
+
+        public void Dispose()
+        {
+            _spotify.Dispose();
+            _database.Dispose();
+        }
+
+        [Fact]
+        public void ExecuteReportsEveryPlaylistThenTheLibraryWithEachStatus()
+        {
+            var converter = new Rhapsody2SpotifyConverter(String.Format("Data Source={0};FailIfMissing=true;", _database.File), "US");
+            int processed = 0;
+            converter.TrackProccessed += (sender, e) => processed++;
+
+            converter.Execute(_database.Output);
+
+            Assert.Equal(10, processed);
+            Assert.Equal(processed, converter.TrackCount);
+            string report = _database.Report();
+            Assert.Matches(new Regex("<strong>Road Trip</strong>.*<strong>Late Night</strong>.*<strong>Library</strong>", RegexOptions.Singleline), report);
+            // Lantern Bay: the first result whose album lists US; Folded Water: worldwide.
+            Assert.Contains("<a href=\"spotify:track:1\">spotify:track:1</a><br />" + Environment.NewLine + "<a href=\"spotify:track:0\">", report);
+            Assert.Contains("Static Lines</a>:<i>2 tracks found, but none available in the specified territories</i>", report);
+            Assert.Contains("Quiet Machines</a>:<i></i>", report);
+            Assert.Contains("Glass Orchard</a>:<i>No tracks found for this record.</i>", report);
+            Assert.Contains("Tracks Converted:2<br />" + Environment.NewLine + "Tracks Unavailable:1", report);
+        }
+    }
+}
