@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Rhapsody2Spotify.Lib;
@@ -39,6 +40,22 @@ namespace RhapsodyPlaylistExport.Tests
             Assert.Contains("Quiet Machines</a>:<i></i>", report);
             Assert.Contains("Glass Orchard</a>:<i>No tracks found for this record.</i>", report);
             Assert.Contains("Tracks Converted:2<br />" + Environment.NewLine + "Tracks Unavailable:1", report);
+        }
+
+        [Fact]
+        public void ExecuteWritesMarkupInTrackTagsAsText()
+        {
+            using (var conn = new SQLiteConnection(String.Format("Data Source={0}", _database.File)))
+            {
+                conn.Open();
+                var cmd = conn.CreateCommand();
+                cmd.CommandText = "INSERT INTO TRACK VALUES (7, 'Song <b>Bold</b>', 'Tom & Jerry', 1)";
+                cmd.ExecuteNonQuery();
+            }
+
+            new Rhapsody2SpotifyConverter(String.Format("Data Source={0};FailIfMissing=true;", _database.File), "US").Execute(_database.Output);
+
+            Assert.Contains(">Tom &amp; Jerry-Song &lt;b&gt;Bold&lt;/b&gt;</a>", _database.Report());
         }
 
         [Fact]

@@ -143,16 +143,16 @@ namespace Rhapsody2Spotify.Lib
                     sw.WriteLine(String.Format("<div class=\"playlist\">"));
                     if (playlist.Tracks.Where(t => t.Status == TrackStatus.Available).Count() > 0)
                     {
-                        // The playlist name is written as the element id without encoding; the
-                        // hover handler selects this block so the links can be copied together.
-                        sw.WriteLine(String.Format("<div class=\"trackwrapper\"><div id=\"{0}\" onmouseover=\"selectAll(this)\" class=\"tracks\" >", playlist.Name));
+                        // The playlist name is HTML-encoded as the element id; the hover handler
+                        // selects this block so the links can be copied together.
+                        sw.WriteLine(String.Format("<div class=\"trackwrapper\"><div id=\"{0}\" onmouseover=\"selectAll(this)\" class=\"tracks\" >", HttpUtility.HtmlEncode(playlist.Name)));
                         foreach (var track in playlist.Tracks.Where(t => t.Status == TrackStatus.Available))
                         {
-                            sw.WriteLine(String.Format("<a href=\"{0}\">{0}</a><br />", track.StatusDetail));
+                            sw.WriteLine(String.Format("<a href=\"{0}\">{0}</a><br />", HttpUtility.HtmlEncode(track.StatusDetail)));
                         }
                         sw.WriteLine("</div></div>");
                     }
-                    sw.WriteLine(String.Format("<strong>{0}</strong><br />", playlist.Name));
+                    sw.WriteLine(String.Format("<strong>{0}</strong><br />", HttpUtility.HtmlEncode(playlist.Name)));
                     sw.WriteLine(string.Format("Tracks Converted:{0}<br />",playlist.Tracks.Where(t =>t.Status == TrackStatus.Available).Count()));
                     sw.WriteLine(String.Format("Tracks Unavailable:{0}<br />", playlist.Tracks.Where(t => t.Status != TrackStatus.Available).Count()));
                     if (playlist.Tracks.Where(t => t.Status != TrackStatus.Available).Count() > 0)
@@ -160,9 +160,9 @@ namespace Rhapsody2Spotify.Lib
                         sw.WriteLine(String.Format("<div class=\"badtracks\">"));
                         foreach (var track in playlist.Tracks.Where(t => t.Status != TrackStatus.Available))
                         {
-                            // Artist, name and detail go out unencoded; only the search string is
+                            // Artist, name and detail are HTML-encoded; the search string is
                             // URL-encoded for the query.
-                            sw.WriteLine(String.Format("<a href=\"http://ws.spotify.com/search/1/track?q={3}&page=1\">{0}-{1}</a>:<i>{2}</i><br />", track.Artist, track.TrackName, track.StatusDetail, HttpUtility.UrlEncode(track.SearchString)));
+                            sw.WriteLine(String.Format("<a href=\"http://ws.spotify.com/search/1/track?q={3}&page=1\">{0}-{1}</a>:<i>{2}</i><br />", HttpUtility.HtmlEncode(track.Artist), HttpUtility.HtmlEncode(track.TrackName), HttpUtility.HtmlEncode(track.StatusDetail), HttpUtility.UrlEncode(track.SearchString)));
                         }
                         sw.WriteLine("</div>");
                     }

@@ -18,8 +18,8 @@ namespace Rhapsody2Spotify.Lib
         public int GetLibraryTrackCount()
         {
             using (var conn = new SQLiteConnection(_cs))
+            using (var cmd = conn.CreateCommand())
             {
-                var cmd = conn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 // COUNT(TRACK_NAME) skips rows whose name is NULL, whereas GetTracksFromLibrary
                 // returns them, so this count can be lower than the list it describes.
@@ -36,8 +36,8 @@ namespace Rhapsody2Spotify.Lib
         public int GetPlaylistTrackCount()
         {
             using (var conn = new SQLiteConnection(_cs))
+            using (var cmd = conn.CreateCommand())
             {
-                var cmd = conn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 // A track found in several playlists is counted once per playlist, the same way
                 // GetTracksFromPlaylist returns it once per playlist.
@@ -54,13 +54,13 @@ namespace Rhapsody2Spotify.Lib
             var list = new List<RPlaylist>();
 
             using (var conn = new SQLiteConnection(_cs))
+            using (var cmd = conn.CreateCommand())
             {
-                var cmd = conn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 cmd.CommandText = @"SELECT Playlist_ID, Playlist_NAME FROM Playlist";
 
                 conn.Open();
-                var rdr = cmd.ExecuteReader();
+                using (var rdr = cmd.ExecuteReader())
                 while (rdr.Read())
                 {
                     string id = rdr["Playlist_ID"].ToString();
@@ -80,8 +80,8 @@ namespace Rhapsody2Spotify.Lib
             var list = new List<RhapsodyTrack>();
 
             using (var conn = new SQLiteConnection(_cs))
+            using (var cmd = conn.CreateCommand())
             {
-                var cmd = conn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 // The playlist filter sits in the join condition; for an inner join that selects
                 // the same rows as a WHERE clause.
@@ -90,7 +90,7 @@ namespace Rhapsody2Spotify.Lib
 
                 cmd.Parameters.AddWithValue("@id", id);
                 conn.Open();
-                var rdr = cmd.ExecuteReader();
+                using (var rdr = cmd.ExecuteReader())
                 while (rdr.Read())
                 {
                     string artist = rdr["ARTIST_NAME"].ToString();
@@ -108,14 +108,14 @@ namespace Rhapsody2Spotify.Lib
             var list = new List<RhapsodyTrack>();
 
             using (var conn = new SQLiteConnection(_cs))
+            using (var cmd = conn.CreateCommand())
             {
-                var cmd = conn.CreateCommand();
                 cmd.CommandType = System.Data.CommandType.Text;
                 cmd.CommandText = @"SELECT ARTIST_NAME, TRACK_NAME FROM TRACK WHERE In_Library = 1 ";
 
 
                 conn.Open();
-                var rdr = cmd.ExecuteReader();
+                using (var rdr = cmd.ExecuteReader())
                 while (rdr.Read())
                 {
                     string artist = rdr["ARTIST_NAME"].ToString();

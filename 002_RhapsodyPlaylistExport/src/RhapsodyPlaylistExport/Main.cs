@@ -249,8 +249,8 @@ namespace RhapsodyPlaylistExport
         private int GetLibraryTrackCount()
         {
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
+            using (SQLiteCommand cmd = conn.CreateCommand())
             {
-                SQLiteCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 // COUNT(TRACK_NAME) skips rows whose TRACK_NAME is NULL.
                 cmd.CommandText = "SELECT COUNT(TRACK_NAME) FROM TRACK WHERE In_Library = 1";
@@ -261,8 +261,8 @@ namespace RhapsodyPlaylistExport
         private int GetPlaylistTrackCount()
         {
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
+            using (SQLiteCommand cmd = conn.CreateCommand())
             {
-                SQLiteCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 // A track in several playlists counts once per playlist, matching the separate
                 // RTrack each playlist gets.
@@ -276,12 +276,12 @@ namespace RhapsodyPlaylistExport
         {
             List<RPlaylist> playlists = new List<RPlaylist>();
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
+            using (SQLiteCommand cmd = conn.CreateCommand())
             {
-                SQLiteCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "SELECT Playlist_ID, Playlist_NAME FROM Playlist";
                 conn.Open();
-                SQLiteDataReader r = cmd.ExecuteReader();
+                using (SQLiteDataReader r = cmd.ExecuteReader())
                 while (r.Read())
                 {
                     string pid = r["Playlist_ID"].ToString();
@@ -319,15 +319,15 @@ namespace RhapsodyPlaylistExport
             List<RTrack> tracks = new List<RTrack>();
 
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
+            using (SQLiteCommand cmd = conn.CreateCommand())
             {
-                SQLiteCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 // With an inner join, filtering Playlist_ID in the ON clause acts like a WHERE
                 // filter.
                 cmd.CommandText = @"SELECT ARTIST_NAME, TRACK_NAME FROM TRACK  INNER JOIN Playlist_Track ON Playlist_Track.Track_ID = Track.Track_ID AND Playlist_ID = @id";
                 cmd.Parameters.AddWithValue("@id", id);
                 conn.Open();
-                SQLiteDataReader r = cmd.ExecuteReader();
+                using (SQLiteDataReader r = cmd.ExecuteReader())
                 while (r.Read())
                 {
                     string Artist = r["ARTIST_NAME"].ToString();
@@ -343,14 +343,14 @@ namespace RhapsodyPlaylistExport
             List<RTrack> tracks = new List<RTrack>();
 
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
+            using (SQLiteCommand cmd = conn.CreateCommand())
             {
-                SQLiteCommand cmd = conn.CreateCommand();
                 cmd.CommandType = CommandType.Text;
                 // This uses the same filter as GetLibraryTrackCount, so the progress total
                 // matches.
                 cmd.CommandText = @"SELECT ARTIST_NAME, TRACK_NAME FROM TRACK WHERE In_Library = 1 ";
                 conn.Open();
-                SQLiteDataReader r = cmd.ExecuteReader();
+                using (SQLiteDataReader r = cmd.ExecuteReader())
                 while (r.Read())
                 {
                     string Artist = r["ARTIST_NAME"].ToString();
