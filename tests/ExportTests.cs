@@ -1,5 +1,4 @@
 using System;
-using System.Data.SQLite;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Rhapsody2Spotify.Lib;
@@ -45,13 +44,7 @@ namespace RhapsodyPlaylistExport.Tests
         [Fact]
         public void ExecuteWritesMarkupInTrackTagsAsText()
         {
-            using (var conn = new SQLiteConnection(String.Format("Data Source={0}", _database.File)))
-            {
-                conn.Open();
-                var cmd = conn.CreateCommand();
-                cmd.CommandText = "INSERT INTO TRACK VALUES (7, 'Song <b>Bold</b>', 'Tom & Jerry', 1)";
-                cmd.ExecuteNonQuery();
-            }
+            _database.Execute("INSERT INTO TRACK VALUES (7, 'Song <b>Bold</b>', 'Tom & Jerry', 1)");
 
             new Rhapsody2SpotifyConverter(String.Format("Data Source={0};FailIfMissing=true;", _database.File), "US").Execute(_database.Output);
 

@@ -108,11 +108,16 @@ namespace RhapsodyPlaylistExport.Tests
         public SampleDatabase()
         {
             Directory.CreateDirectory(Folder);
+            Execute(System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "local3.sql")));
+        }
+
+        public void Execute(string sql)
+        {
             using (var conn = new SQLiteConnection(String.Format("Data Source={0}", File)))
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
-                cmd.CommandText = System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "local3.sql"));
+                cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
             }
         }
